@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class CFX_Demo_RotateCamera : MonoBehaviour
+{
+	public Transform rotationCenter;
+	public float speed = 30.000000f;
+	/// <summary>
+	/// Static, so this one flag pauses every rotating camera at once.
+	/// </summary>
+	public static bool rotating = true;
+
+	void Update()
+	{
+		if (rotating)
+		{
+			// rotationCenter must be assigned in the inspector.
+			transform.RotateAround(rotationCenter.position, Vector3.up, speed * Time.deltaTime);
+		}
+	}
+}

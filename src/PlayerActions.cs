@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class PlayerActions : MonoBehaviour
+{
+    private GameObject getTarget;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Raycasts on every frame, even when there is no tap, so the tag checks below also test
+        // for a press this frame.
+        getTarget = ReturnClickedObject(out RaycastHit hit);
+
+        if (getTarget != null && getTarget.gameObject.tag.Equals("Toast") && Input.GetMouseButtonDown(0))
+        {
+            GameObject crumbPrefab = Instantiate(Resources.Load("Crumb", typeof(GameObject)), getTarget.transform.position, Quaternion.identity) as GameObject;
+            FindObjectOfType<AudioManager>().biteSound();
+            FindObjectOfType<GameManager>().addScore();
+            Destroy(getTarget);
+        }
+        if (getTarget != null && getTarget.gameObject.tag.Equals("BurntToast") && Input.GetMouseButtonDown(0))
+        {
+            FindObjectOfType<GameManager>().gameOver();
+        }
+
+        if (getTarget != null && getTarget.gameObject.tag.Equals("SpamToast") && Input.GetMouseButtonDown(0))
+        {
+            // Tapping a spam toaster does not destroy it. Each tap spawns a fresh good toast at
+            // its position and bumps the Kol marker again.
+            GameObject toastPrefab = Instantiate(Resources.Load("Toast", typeof(GameObject)), getTarget.transform.position, Random.rotation) as GameObject;
+            FindObjectOfType<ToastMaker>().setKol();
+            FindObjectOfType<AudioManager>().toasterSpamSound();
+        }
+    }
+
+    private GameObject ReturnClickedObject(out RaycastHit hit)
+    {
+        GameObject target = null;
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+
+        // The direction is scaled by 10 but the distance argument is omitted, so the ray length is
+        // unlimited.
+        if (Physics.Raycast(ray.origin, ray.direction * 10, out hit))
+        {
+            target = hit.collider.gameObject;
+        }
+        return target;
+    }
+}
