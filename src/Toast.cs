@@ -44,9 +44,7 @@ public class Toast : MonoBehaviour
         if(FindObjectOfType<GameManager>().getIsGameEnded() == true)
         {
             transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ;
-            // This assignment replaces the position freeze set on the line above; the two values
-            // are not combined.
-            transform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
+            transform.GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
             transform.GetComponent<Rigidbody>().useGravity = false;
         }
     }
