@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class Transform : Component
     {
-        public Transform parent { get; private set; }
+        internal Transform parent { get; private set; }
         internal List<Transform> children = new();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
@@ -238,7 +238,7 @@ namespace UnityEngine
     public class ParticleSystem : Behaviour
     {
         public bool loop = true;
-        public float duration = 1;
+        float duration = 1;
         float age;
         bool stopped;
 

@@ -103,7 +103,7 @@ namespace UnityEngine
     {
         bool on = true;
         internal bool awake, started;
-        public bool isActiveAndEnabled => on && gameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => on && gameObject.activeInHierarchy;
 
         public bool enabled
         {
