@@ -50,8 +50,8 @@ public class CanvasRescale : MonoBehaviour
                 adShadow.transform.GetChild(0).localScale = new Vector3(.20f, .20f, .20f);
                 // Only Z is changed here; X and Y keep their designed values.
                 health.transform.localScale = new Vector3(health.transform.localScale.x, health.transform.localScale.y, .14f);
-                health1.transform.localScale = new Vector3(health.transform.localScale.x, health.transform.localScale.y, .14f);
-                health2.transform.localScale = new Vector3(health.transform.localScale.x, health.transform.localScale.y, .14f);
+                health1.transform.localScale = new Vector3(health1.transform.localScale.x, health1.transform.localScale.y, .14f);
+                health2.transform.localScale = new Vector3(health2.transform.localScale.x, health2.transform.localScale.y, .14f);
             }
         }
 

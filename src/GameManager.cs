@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour
         // The continue button is dimmed to 20% alpha and its Button disabled when no ad is ready,
         // or when this round already came from a rewarded continue. That allows only one continue
         // per chain.
-        if (!FindObjectOfType<AdManager>().adIsReady())
+        if (!FindObjectOfType<AdManager>().adIsReady() && isAdRewardedWatched == false)
         {
             continueButton.GetComponent<Button>().enabled = false;
             Color imgColor = continueButton.GetComponent<Image>().color;

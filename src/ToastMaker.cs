@@ -95,17 +95,17 @@ public class ToastMaker : MonoBehaviour
     void kolPos()
     {
         kolTimer += Time.deltaTime;
-        // Raises Kol for one frame after a spawn or spam tap, then drops it back. The timer resets
+        // Raises Kol for 0.3 seconds after a spawn or spam tap, then drops it back. The timer resets
         // every frame that Kol is low.
         if(kolTimer < 0.3f && isKol ==true)
         {
             kol.transform.position = highKolPos;
-            isKol = false;
         }
         else
         {
             kol.transform.position = lowKolPos;
             kolTimer = 0f;
+            isKol = false;
         }
     }
 

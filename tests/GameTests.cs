@@ -293,7 +293,14 @@ public class GameTests : Play
 
         Load("SampleScene");
         Assert.Equal("0", Manager.scoreText.text);
+        Eat();
+        Burn();
+        Run("press continue");
+        Run("press yes");
         Run("ad none");
+        Burn();
+        Run("press restart");
+        Assert.Equal("0", Manager.scoreText.text);
         Burn();
         Said();
         Run("press continue");
