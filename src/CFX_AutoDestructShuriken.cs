@@ -19,7 +19,7 @@ public class CFX_AutoDestructShuriken : MonoBehaviour
 		while (ps != null)
 		{
 			// Checked every half second, so removal can come up to 0.5 s after the particles end.
-			yield return new WaitForSeconds(0.5000000f);
+			yield return new WaitForSeconds(0.5f);
 			if (!ps.IsAlive(true))
 			{
 				if (OnlyDeactivate)

@@ -3,7 +3,7 @@ using UnityEngine;
 [RequireComponent(typeof(ParticleSystem))]
 public class CFX_AutoStopLoopedEffect : MonoBehaviour
 {
-	public float effectDuration = 2.500000f;
+	public float effectDuration = 2.5f;
 	private float d; //cooldown
 	
 	void OnEnable()
@@ -17,7 +17,7 @@ public class CFX_AutoStopLoopedEffect : MonoBehaviour
 	{
 		// Once d drops to zero or below this check fails, so the stop runs only once; a duration
 		// of zero or less never stops the effect.
-		if (d > 0.000000f)
+		if (d > 0f)
 		{
 			d -= Time.deltaTime;
 			if (d <= 0f)

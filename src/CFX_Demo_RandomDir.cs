@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class CFX_Demo_RandomDir : MonoBehaviour
 {
-	public Vector3 min = new Vector3(0.000000f, 0.000000f, 0.000000f);
-	public Vector3 max = new Vector3(0.000000f, 360.000000f, 0.000000f);
+	public Vector3 min = Vector3.zero;
+	public Vector3 max = new Vector3(0f, 360f, 0f);
 	/// <summary>
 	/// Each axis gets a random angle between its min and max; the defaults only spin around Y.
 	/// </summary>

@@ -5,7 +5,7 @@ public class CFX_Demo_RandomDirectionTranslate : MonoBehaviour
 {
 	public bool gravity = false;
 	private Vector3 dir;
-	public float speed = 30.000000f;
+	public float speed = 30f;
 	public Vector3 baseDir = Vector3.zero;
 	public Vector3 axis = Vector3.forward;
 
@@ -13,7 +13,7 @@ public class CFX_Demo_RandomDirectionTranslate : MonoBehaviour
 	{
 		// Normalized before scaling, so only the axis components survive. With the default forward
 		// axis, only Z is kept.
-		dir = new Vector3(UnityEngine.Random.Range(0.000000f, 360.000000f), UnityEngine.Random.Range(0.000000f, 360.000000f), UnityEngine.Random.Range(0.000000f, 360.000000f)).normalized;
+		dir = new Vector3(UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f)).normalized;
 		dir.Scale(axis);
 		dir += baseDir;
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 public class CFX_Demo_RotateCamera : MonoBehaviour
 {
 	public Transform rotationCenter;
-	public float speed = 30.000000f;
+	public float speed = 30f;
 	/// <summary>
 	/// Static, so this one flag pauses every rotating camera at once.
 	/// </summary>

@@ -5,7 +5,7 @@ public class CFX_Demo_Translate : MonoBehaviour
 {
 	public bool gravity = false;
 	private Vector3 dir;
-	public float speed = 30.000000f;
+	public float speed = 30f;
 	public Vector3 rotation = Vector3.forward;
 	public Vector3 axis = Vector3.forward;
 	
@@ -13,7 +13,7 @@ public class CFX_Demo_Translate : MonoBehaviour
 	{
 		// The random angles are masked by rotation; the default forward vector keeps only the Z
 		// roll.
-		dir = new Vector3(UnityEngine.Random.Range(0.000000f, 360.000000f), UnityEngine.Random.Range(0.000000f, 360.000000f), UnityEngine.Random.Range(0.000000f, 360.000000f));
+		dir = new Vector3(UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f), UnityEngine.Random.Range(0f, 360f));
 		dir.Scale(rotation);
 		transform.localEulerAngles = dir;
 	}
