@@ -18,7 +18,7 @@ public class PlayerActions : MonoBehaviour
 
         if (getTarget != null && getTarget.gameObject.tag.Equals("Toast") && Input.GetMouseButtonDown(0))
         {
-            GameObject crumbPrefab = Instantiate(Resources.Load("Crumb", typeof(GameObject)), getTarget.transform.position, Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load("Crumb", typeof(GameObject)), getTarget.transform.position, Quaternion.identity);
             FindObjectOfType<AudioManager>().biteSound();
             FindObjectOfType<GameManager>().addScore();
             Destroy(getTarget);
@@ -32,7 +32,7 @@ public class PlayerActions : MonoBehaviour
         {
             // Tapping a spam toaster does not destroy it. Each tap spawns a fresh good toast at
             // its position and bumps the Kol marker again.
-            GameObject toastPrefab = Instantiate(Resources.Load("Toast", typeof(GameObject)), getTarget.transform.position, Random.rotation) as GameObject;
+            Instantiate(Resources.Load("Toast", typeof(GameObject)), getTarget.transform.position, Random.rotation);
             FindObjectOfType<ToastMaker>().setKol();
             FindObjectOfType<AudioManager>().toasterSpamSound();
         }

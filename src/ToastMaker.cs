@@ -70,7 +70,7 @@ public class ToastMaker : MonoBehaviour
     void makeToast()
     {
         machinePosition();
-        GameObject toastPrefab = Instantiate(Resources.Load("Toast", typeof(GameObject)), toastPos, Random.rotation) as GameObject;
+        Instantiate(Resources.Load("Toast", typeof(GameObject)), toastPos, Random.rotation);
         insTimer = Random.Range(minSpawn, maxSpawn);
         timer = 0;
         isKol = true;
