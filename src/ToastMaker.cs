@@ -12,7 +12,7 @@ public class ToastMaker : MonoBehaviour
 
     private float insTimer, timer;
     private Vector3 toastPos;
-    bool agaBool = false;
+    bool isLevelUpDone = false;
     int lastRand = 99;
 
     private GameObject kol;
@@ -43,9 +43,9 @@ public class ToastMaker : MonoBehaviour
             makeToast();
         }
 
-        if (FindObjectOfType<GameManager>().getPoint() % nextLevelPoint == 0 && FindObjectOfType<GameManager>().getPoint() != 0 && agaBool == false)
+        if (FindObjectOfType<GameManager>().getPoint() % nextLevelPoint == 0 && FindObjectOfType<GameManager>().getPoint() != 0 && isLevelUpDone == false)
         {
-            agaBool = true;
+            isLevelUpDone = true;
             if(minSpawn > 0.2f)
             {
                 // These floors are approximate: minSpawn stops once it is at or below 0.2,
@@ -61,7 +61,7 @@ public class ToastMaker : MonoBehaviour
 
         if (FindObjectOfType<GameManager>().getPoint() % nextLevelPoint != 0)
         {
-            agaBool = false;
+            isLevelUpDone = false;
         }
 
         
