@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerActions : MonoBehaviour
 {
-    private GameObject getTarget;
+    private GameObject clickedObject;
     // Start is called before the first frame update
     void Start()
     {
@@ -14,25 +14,25 @@ public class PlayerActions : MonoBehaviour
     {
         // Raycasts on every frame, even when there is no tap, so the tag checks below also test
         // for a press this frame.
-        getTarget = ReturnClickedObject(out RaycastHit hit);
+        clickedObject = ReturnClickedObject(out RaycastHit hit);
 
-        if (getTarget != null && getTarget.gameObject.tag.Equals("Toast") && Input.GetMouseButtonDown(0))
+        if (clickedObject != null && clickedObject.gameObject.tag.Equals("Toast") && Input.GetMouseButtonDown(0))
         {
-            Instantiate(Resources.Load("Crumb", typeof(GameObject)), getTarget.transform.position, Quaternion.identity);
+            Instantiate(Resources.Load("Crumb", typeof(GameObject)), clickedObject.transform.position, Quaternion.identity);
             FindObjectOfType<AudioManager>().biteSound();
             FindObjectOfType<GameManager>().addScore();
-            Destroy(getTarget);
+            Destroy(clickedObject);
         }
-        if (getTarget != null && getTarget.gameObject.tag.Equals("BurntToast") && Input.GetMouseButtonDown(0))
+        if (clickedObject != null && clickedObject.gameObject.tag.Equals("BurntToast") && Input.GetMouseButtonDown(0))
         {
             FindObjectOfType<GameManager>().gameOver();
         }
 
-        if (getTarget != null && getTarget.gameObject.tag.Equals("SpamToast") && Input.GetMouseButtonDown(0))
+        if (clickedObject != null && clickedObject.gameObject.tag.Equals("SpamToast") && Input.GetMouseButtonDown(0))
         {
             // Tapping a spam toaster does not destroy it. Each tap spawns a fresh good toast at
             // its position and bumps the Kol marker again.
-            Instantiate(Resources.Load("Toast", typeof(GameObject)), getTarget.transform.position, Random.rotation);
+            Instantiate(Resources.Load("Toast", typeof(GameObject)), clickedObject.transform.position, Random.rotation);
             FindObjectOfType<ToastMaker>().setKol();
             FindObjectOfType<AudioManager>().toasterSpamSound();
         }
