@@ -9,9 +9,9 @@ public class AdManager : MonoBehaviour
     /// <summary>
     /// The score is kept so it can be saved only if the ad is watched to the end.
     /// </summary>
-    public void showRewardedAd(int status)
+    public void showRewardedAd(int roundScore)
     {
-        score = status;
+        score = roundScore;
         Advertisement.Show("rewardedVideo", new ShowOptions() { resultCallback = handleAdResult });
     }
 
