@@ -10,7 +10,7 @@ public class Toast : MonoBehaviour
     public Material burnt;
     public Material burntCrust;
     public int burntToastPossibility;
-    List<Vector3> randomRotList;
+    List<Vector3> directionList;
     
     // Start is called before the first frame update
     void Start()
@@ -24,14 +24,14 @@ public class Toast : MonoBehaviour
             gameObject.tag = "BurntToast";
         }
 
-        randomRotList = new List<Vector3>();
-        randomRotList.Add(Vector3.left);
-        randomRotList.Add(Vector3.right);
-        randomRotList.Add(Vector3.up);
-        randomRotList.Add(Vector3.down);
+        directionList = new List<Vector3>();
+        directionList.Add(Vector3.left);
+        directionList.Add(Vector3.right);
+        directionList.Add(Vector3.up);
+        directionList.Add(Vector3.down);
         // Upward speed is 13 to 15, plus a sideways push of 2 to 5 to the left or right, since
-        // randomPosition picks only the first two list entries.
-        GetComponent<Rigidbody>().velocity = (Vector3.up * Random.Range(13f, 15f)) + (randomPosition() * Random.Range(2f, 5f));
+        // randomSideDirection picks only the first two list entries.
+        GetComponent<Rigidbody>().velocity = (Vector3.up * Random.Range(13f, 15f)) + (randomSideDirection() * Random.Range(2f, 5f));
         GetComponent<Rigidbody>().AddTorque(randomRotation() * Random.Range(10f, 20f));
 
         // Stops slices on layer 9 from colliding with each other.
@@ -71,10 +71,10 @@ public class Toast : MonoBehaviour
     {
         // Adding two picks can cancel out, for example left plus right gives zero torque, or
         // double an axis.
-        return randomRotList[Random.Range(0, 4)] + randomRotList[Random.Range(0, 4)];
+        return directionList[Random.Range(0, 4)] + directionList[Random.Range(0, 4)];
     }
-    Vector3 randomPosition()
+    Vector3 randomSideDirection()
     {
-        return randomRotList[Random.Range(0, 2)];
+        return directionList[Random.Range(0, 2)];
     }
 }
